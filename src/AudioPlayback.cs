@@ -93,6 +93,9 @@ public class AudioPlayback : MonoBehaviour {
 		
 		PercNoteList = new bool[16,16];
 		PercNoteList.Initialize();
+		
+		// Each Note puts itself here in its Awake.
+		Notes = new Note[16,16];
 				
 		//Setup instrument sources
 		ins1Sources = new AudioSource[16];
