@@ -211,7 +211,13 @@ public class AudioPlayback : MonoBehaviour {
 	
 	public void SetReverbLevel(float reverbLevel){
 		foreach(AudioReverbFilter reverb in fxFiltersReverb){
-			reverb.decayTime = reverbLevel;
+			reverb.reverbLevel = reverbLevel;
+		}
+	}
+	
+	public void SetReverbDecay(float reverbDecay){
+		foreach(AudioReverbFilter reverb in fxFiltersReverb){
+			reverb.decayTime = reverbDecay;
 		}
 	}
 	
@@ -224,6 +230,12 @@ public class AudioPlayback : MonoBehaviour {
 	public void SetDelayLevel(float delayLevel){
 		foreach(AudioEchoFilter echo in fxFiltersDelay){			
 			echo.wetMix = delayLevel;
+		}
+	}
+	
+	public void SetDelayDecay(float delayDecay){
+		foreach(AudioEchoFilter echo in fxFiltersDelay){			
+			echo.decayRatio = delayDecay;
 		}
 	}
 	

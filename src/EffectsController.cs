@@ -70,7 +70,7 @@ public class EffectsController : MonoBehaviour {
 	
 	public void SetReverbDecay(float decayValue){
 		reverbDecay = decayValue;
-		AudioPlayback.Instance.SetReverbLevel(decayValue);
+		AudioPlayback.Instance.SetReverbDecay(decayValue);
 	}
 	
 	public void ChangeDelayTime(DelayTime newTime){
@@ -86,7 +86,7 @@ public class EffectsController : MonoBehaviour {
 	
 	public void SetDelayDecay(float decayValue){
 		delayDecay = decayValue;
-		AudioPlayback.Instance.SetDelayTime(decayValue);
+		AudioPlayback.Instance.SetDelayDecay(decayValue);
 	}
 	
 	/// <summary>
