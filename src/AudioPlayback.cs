@@ -462,9 +462,11 @@ public class AudioPlayback : MonoBehaviour {
 		
 		if(isBeat){	
 			
-			// Samples still to go until the beat point, passed to Play to line the note up. If the
-			// frame is late the difference is negative, and this cast to ulong wraps.
-			ulong delay = (ulong)(sampleBeats[currentBeat] - currentSample);
+			// Samples still to go until the beat point, passed to Play to line the note up. A frame
+			// that comes after the beat point plays the note at once: the distance is then negative,
+			// or, for beat 3 once the clip has wrapped, more than sampleBuffer.
+			float samplesToBeat = sampleBeats[currentBeat] - currentSample;
+			ulong delay = (samplesToBeat > sampleBuffer) ? 0 : (ulong)Math.Max(0f, samplesToBeat);
 					
 			currentBeat = (1+currentBeat)%4;
 			
