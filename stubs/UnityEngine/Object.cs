@@ -29,7 +29,7 @@ namespace UnityEngine {
 	public class GameObject : Object {
 		public bool active = true;
 		public Transform transform;
-		private List<Component> components = new List<Component>();
+		internal List<Component> components = new List<Component>();
 		
 		public GameObject(string name, params Type[] types){
 			this.name = name;
@@ -52,10 +52,6 @@ namespace UnityEngine {
 		
 		public T GetComponent<T>() where T : Component {
 			return components.OfType<T>().FirstOrDefault();
-		}
-		
-		internal IEnumerable<Component> Components(){
-			return components;
 		}
 		
 		public void SetActiveRecursively(bool state){
@@ -114,7 +110,7 @@ namespace UnityEngine {
 		public static List<GameObject> objects = new List<GameObject>();
 		
 		internal static List<T> Active<T>(){
-			return objects.Where(o => o.active).SelectMany(o => o.Components()).OfType<T>().ToList();
+			return objects.Where(o => o.active).SelectMany(o => o.components).OfType<T>().ToList();
 		}
 		
 		public static void Frame(float deltaTime){
