@@ -715,16 +715,18 @@ public class AudioPlayback : MonoBehaviour {
 		}
 		
 		//Now the filter data
-		saveString += "^"+EffectsController.Instance.reverbLevel+"*"+EffectsController.Instance.reverbDecay+"|"
-							+EffectsController.Instance.delayLevel+"*"+EffectsController.Instance.delayDecay+"*"+((int)EffectsController.Instance.currentDelay);
+		// Decimals are written with '.' whatever the device's locale, as Load01 reads them.
+		NumberFormatInfo provider = NumberFormatInfo.InvariantInfo;
+		saveString += "^"+EffectsController.Instance.reverbLevel.ToString(provider)+"*"+EffectsController.Instance.reverbDecay.ToString(provider)+"|"
+							+EffectsController.Instance.delayLevel.ToString(provider)+"*"+EffectsController.Instance.delayDecay.ToString(provider)+"*"+((int)EffectsController.Instance.currentDelay);
 		
-		saveString += "^"+SoundLoader.Instance.ins1Tone+"*"+ins1Sources[0].volume+"*"+(ins1Sources[0].bypassEffects?"0":"1")+"|"
-						+SoundLoader.Instance.ins2Tone+"*"+ins2Sources[0].volume+"*"+(ins2Sources[0].bypassEffects?"0":"1")+"|"
-						+SoundLoader.Instance.percKit+"*"+percSources[0].volume+"*"+(percSources[0].bypassEffects?"0":"1");
+		saveString += "^"+SoundLoader.Instance.ins1Tone+"*"+ins1Sources[0].volume.ToString(provider)+"*"+(ins1Sources[0].bypassEffects?"0":"1")+"|"
+						+SoundLoader.Instance.ins2Tone+"*"+ins2Sources[0].volume.ToString(provider)+"*"+(ins2Sources[0].bypassEffects?"0":"1")+"|"
+						+SoundLoader.Instance.percKit+"*"+percSources[0].volume.ToString(provider)+"*"+(percSources[0].bypassEffects?"0":"1");
 		
 		saveString += "^"+(int)SoundLoader.Instance.currentKey+"*"+(int)SoundLoader.Instance.currentScale;
 		
-		saveString += "^"+AudioListener.volume+"*"+bpmPitch;
+		saveString += "^"+AudioListener.volume.ToString(provider)+"*"+bpmPitch.ToString(provider);
 		return saveString;
 	}
 	

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Globalization;
 using Xunit;
 
 public class SaveLoadTests : SceneTest {
@@ -60,5 +61,12 @@ public class SaveLoadTests : SceneTest {
 		playback.ClearSong();
 		playback.LoadData("~02~" + saved.Substring(4));
 		Assert.False(playback.Ins1NoteList[0,0]);
+		
+		// A device whose decimal mark is ',' loads its own save back.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+		playback.LoadData(playback.SaveData());
+		CultureInfo.CurrentCulture = culture;
+		Assert.Equal(1.25f, playback.bpmControl.pitch);
 	}
 }
