@@ -27,19 +27,19 @@ public class InputManager : MonoBehaviour {
 		// receive.
 		if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android){
 			
-			foreach(var brick in Input.touches){
+			foreach(var touch in Input.touches){
 			   // A new touch acts as a click; a touch that moves or stays acts as a drag over
 			   // cells.
-			   if(brick.phase == TouchPhase.Began){
+			   if(touch.phase == TouchPhase.Began){
 			   
-			   		Ray ray = Camera.main.ScreenPointToRay(brick.position);
+			   		Ray ray = Camera.main.ScreenPointToRay(touch.position);
 			   		
 				   	RaycastHit hit;
 				   	if(Physics.Raycast(ray, out hit))
 				   		hit.collider.SendMessage("OnMouseDown", SendMessageOptions.DontRequireReceiver); 
 				}else{
 					
-					Ray ray = Camera.main.ScreenPointToRay(brick.position);
+					Ray ray = Camera.main.ScreenPointToRay(touch.position);
 			   		
 				   	RaycastHit hit;
 				   	if(Physics.Raycast(ray, out hit))
